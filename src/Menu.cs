@@ -196,6 +196,7 @@ public class Menu : MonoBehaviour {
 		// Missing keys read as 0, so a new save starts in garage 0 with stock weight.
 		garageIndex = PlayerPrefs.GetInt("GARAGEINDEX");
 		// carSpawner.carIndex must already hold the current car when this key is built.
+		stageIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_STAGEINDEX");
 		weightIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_WEIGHTINDEX");
 		RefreshWeight();
         AvailableTracks();
@@ -549,7 +550,7 @@ public class Menu : MonoBehaviour {
 	/// </summary>
 	public void BackFromWeight(){
 		weightCanvas.SetActive(false);
-		if (!PlayerPrefs.HasKey(carSpawner.carIndex + "_WEIGHTSTAGE_" + weightIndex + "_PURCHASED")){
+		if (!PlayerPrefs.HasKey(carSpawner.carIndex + "_WEIGHTINDEX_" + weightIndex + "_PURCHASED")){
 			weightIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_WEIGHTINDEX");
 		}
 		if (weightIndex != 3){
