@@ -383,6 +383,10 @@ public static class Program
                 int dot = words[1].LastIndexOf('.');
                 object target = Path(words[1].Substring(0, dot), null);
                 MethodInfo method = target.GetType().GetMethod(words[1].Substring(dot + 1));
+                if (method == null)
+                {
+                    throw new Exception(words[1] + " is not a button");
+                }
                 ParameterInfo[] parameters = method.GetParameters();
                 method.Invoke(target, parameters.Length == 0 ? null : new[] { Value(words[2], parameters[0].ParameterType, target) });
             }

@@ -119,7 +119,10 @@ public class MenuTests : GameTest
     public void RimsAreSwappedBoughtAndAnUnboughtOneReverts()
     {
         Restart(("MONEY", 30000));
-        Run("call Menu.ToGarage", "call Menu.ToRimSelect", "call Menu.NextRim");
+        Run("call Menu.ToGarage", "call Menu.ToRimSelect", "wait 2");
+        CarCameras cameras = Find<CarCameras>();
+        Assert.InRange(Vector3.Distance(cameras.transform.position, cameras.cameraPositions[1].position), 0f, 0.1f);
+        Run("call Menu.NextRim");
         Assert.Equal("RimModel1", Spawner.FL_Wheel.transform.Find("Rim").GetComponent<Renderer>().material.name);
         Assert.True(Menu.purchaseRimButton.activeSelf);
         Run("call Menu.BuyRim");

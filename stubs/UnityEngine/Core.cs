@@ -432,6 +432,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in Behaviours())
                 mb.Send("OnApplicationQuit");
+            PlayerPrefs.Save();
         }
 
         static void Switch(string name)

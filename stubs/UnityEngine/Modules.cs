@@ -166,10 +166,9 @@ namespace UnityEngine
     {
         Dictionary<string, object> properties = new Dictionary<string, object>();
         HashSet<string> keywords = new HashSet<string>();
-        public Shader shader;
         public int renderQueue = -1;
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public bool HasProperty(string name) { return properties.ContainsKey(name); }
@@ -186,8 +185,8 @@ namespace UnityEngine
     public enum TextureFormat { ARGB32 }
     public enum RenderTextureFormat { ARGB32 }
     public enum RenderTextureReadWrite { Default }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat }
     public enum RenderingPath { Forward }
     public enum CameraClearFlags { SolidColor }
 
