@@ -14,6 +14,8 @@ public class CarSpawnerMenu : MonoBehaviour
     public GameObject spawnedCar;
     public GameObject FL_Wheel, FR_Wheel, RL_Wheel, RR_Wheel;
 
+    GameObject[] Wheels { get { return new GameObject[] { FL_Wheel, FR_Wheel, RL_Wheel, RR_Wheel }; } }
+
     public float weight, power, stockPower;
 
     public Color spawnedCarColor, spawnedRimColor;
@@ -70,7 +72,7 @@ public class CarSpawnerMenu : MonoBehaviour
     public void SetWheels()
     {
         GameObject model = wheelIndex == -1 ? cars[carIndex].stockRim : RCC_ChangableWheels.Instance.wheels[wheelIndex].wheel;
-        foreach (GameObject wheel in new GameObject[] { FL_Wheel, FR_Wheel, RL_Wheel, RR_Wheel })
+        foreach (GameObject wheel in Wheels)
         {
             Transform old = wheel.transform.Find("Rim");
             if (old != null)
@@ -133,7 +135,7 @@ public class CarSpawnerMenu : MonoBehaviour
     public void SetSuspensionWithSlider(float h)
     {
         suspensionHeight = h;
-        foreach (GameObject wheel in new GameObject[] { FL_Wheel, FR_Wheel, RL_Wheel, RR_Wheel })
+        foreach (GameObject wheel in Wheels)
         {
             Vector3 position = wheel.transform.localPosition;
             position.y = -h;
@@ -162,7 +164,7 @@ public class CarSpawnerMenu : MonoBehaviour
     public void SetOffset(float o)
     {
         frontOffset = o;
-        foreach (GameObject wheel in new GameObject[] { FL_Wheel, FR_Wheel, RL_Wheel, RR_Wheel })
+        foreach (GameObject wheel in Wheels)
         {
             float stock = cars[carIndex].car.Find(wheel.name).localPosition.x;
             Vector3 position = wheel.transform.localPosition;
