@@ -118,14 +118,15 @@ public class CarSpawnerMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Saved values where there are any, else the spawned car's own.
+    /// Saved values where there are any, else the spawned car's own. Menu.SetSuspension saves the
+    /// offset scaled by (1 + camber/9), so the slider's value is that scale taken off again.
     /// </summary>
     public void InitializeValues()
     {
         suspensionHeight = PlayerPrefs.HasKey(carIndex + "_SUSPENSIONHEIGHT") ? PlayerPrefs.GetFloat(carIndex + "_SUSPENSIONHEIGHT") : -FL_Wheel.transform.localPosition.y;
         frontCamber = PlayerPrefs.HasKey(carIndex + "_FRONTCAMBER") ? PlayerPrefs.GetFloat(carIndex + "_FRONTCAMBER") : FL_Wheel.GetComponent<RCC_WheelCollider>().camber;
         rearCamber = PlayerPrefs.HasKey(carIndex + "_REARCAMBER") ? PlayerPrefs.GetFloat(carIndex + "_REARCAMBER") : RL_Wheel.GetComponent<RCC_WheelCollider>().camber;
-        frontOffset = PlayerPrefs.HasKey(carIndex + "_FRONTOFFSET") ? PlayerPrefs.GetFloat(carIndex + "_FRONTOFFSET")
+        frontOffset = PlayerPrefs.HasKey(carIndex + "_FRONTOFFSET") ? PlayerPrefs.GetFloat(carIndex + "_FRONTOFFSET") / (1 + frontCamber / 9)
             : Mathf.Abs(FL_Wheel.transform.localPosition.x) - Mathf.Abs(cars[carIndex].car.Find("Wheel_FL").localPosition.x);
     }
 

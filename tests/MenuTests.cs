@@ -172,6 +172,11 @@ public class MenuTests : GameTest
         Assert.Equal(-0.85f, Spawner.FL_Wheel.transform.localPosition.x, 3);
         Assert.Equal(0.05f, PlayerPrefs.GetFloat("0_FRONTOFFSET"), 3);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("0_SUSPENSIONHEIGHT"));
+        Program.Build();
+        Assert.Equal(-0.85f, Spawner.FL_Wheel.transform.localPosition.x, 3);
+        Assert.Equal(-0.922f, Spawner.RL_Wheel.transform.localPosition.x, 3);
+        Run("call Menu.ToGarage", "call Menu.ToSuspension");
+        Assert.Equal(0.1f, Menu.offset.value, 3);
     }
 
     [Fact]
