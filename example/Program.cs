@@ -152,6 +152,7 @@ public static class Program
         spin.matTread = parts[4];
         spin.matBrakeDisk = parts[5];
         spin.spokesNo = 5;
+        spin.loadConfig = new TextAsset("5,True,True,True,128,0,0,0,0,90,1.5,10,CubeRoot,0.1,10,50,True,0.5");
         spin.wheels = new SpinWheel[4];
         string[] wheelNames = { "Wheel_FL", "Wheel_FR", "Wheel_RL", "Wheel_RR" };
         for (int w = 0; w < 4; w++)
@@ -460,12 +461,18 @@ public static class Program
         return owner;
     }
 
-    // A typed word: a number, true or false, text, or for an object parameter the target's field of that name.
+    // A typed word: a number, true or false, text, x,y,z for a vector, or for an object parameter the
+    // target's field of that name.
     static object Value(string word, Type type, object target)
     {
         if (typeof(Object).IsAssignableFrom(type))
         {
             return target.GetType().GetField(word).GetValue(target);
+        }
+        if (type == typeof(Vector3))
+        {
+            float[] xyz = Array.ConvertAll(word.Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
+            return new Vector3(xyz[0], xyz[1], xyz[2]);
         }
         return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
     }

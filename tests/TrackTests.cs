@@ -126,8 +126,7 @@ public class TrackTests : GameTest
         Assert.Equal(60, Score.time);
         Assert.True(checkPoints.checkpoints[0].activeSelf);
         Assert.False(checkPoints.checkpoints[1].activeSelf);
-        Car.transform.position = checkPoints.checkpoints[0].transform.position;
-        Run("wait 0.02");
+        Run("set RCC_CarControllerV3.transform.position 0,0,150", "wait 0.02");
         Assert.Equal(80, Score.time);
         Assert.Equal("1:20", Score.timer.text);
         Assert.False(checkPoints.checkpoints[0].activeSelf);
@@ -241,6 +240,7 @@ public class TrackTests : GameTest
     public void LoadCofigReadsTheEighteenFieldsAndStartUsesThem()
     {
         SpinEffect spin = Find<SpinEffect>();
+        Assert.Equal("", Output("call SpinEffect.LoadCofig"));
         spin.loadConfig = new TextAsset("7,False,False,False,64,1,2,3,4,180,2.5,20,Logarithm,0.2,5,80,False,0.3");
         spin.LoadCofig();
         Assert.Equal((7, false, false, false, 64), (spin.spokesNo, spin.standardShader, spin.compressTextures, spin.autoGrabTextures, spin.resolution_SpokesRim));
