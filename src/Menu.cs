@@ -480,6 +480,7 @@ public class Menu : MonoBehaviour {
 		BackFromGaragePurchase();
 		BackFromWeight();
 		engineCanvas.SetActive(true);
+		stageIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_STAGEINDEX");
 		RefreshCarPower();
 		WhiteOutEverySelectButton();
 		engineSelectButton.GetComponent<Text>().color = selectedMenuOptionColor;

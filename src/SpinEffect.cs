@@ -319,8 +319,8 @@ public class SpinEffect : MonoBehaviour {
 			}
 			if (w.brakeDisk) {
 				m = GetMaterial(w.brakeDisk, matBrakeDisk.name);
-				brakeDiskHasDiffuse = ( w.brakeDisk.material.HasProperty("_MainTex") && w.brakeDisk.material.GetTexture("_MainTex") != null);
-				brakeDiskHasBump = ( w.brakeDisk.material.HasProperty("_BumpMap") && w.brakeDisk.material.GetTexture("_BumpMap") != null);
+				brakeDiskHasDiffuse = ( m.HasProperty("_MainTex") && m.GetTexture("_MainTex") != null);
+				brakeDiskHasBump = ( m.HasProperty("_BumpMap") && m.GetTexture("_BumpMap") != null);
 			}
 		}else{ // If the user decided to manually provide the original textures we check each texture is set. 
 			rimHasDiffuse = (tex_Rim != null);
@@ -342,12 +342,20 @@ public class SpinEffect : MonoBehaviour {
         DeleteGeneratedTextures();
     }
 
+    private void OnDestroy()
+    {
+        DeleteGeneratedTextures();
+    }
+
     /// <summary>
     /// Every frame, the code will check the speed of the wheels and use the correct textures to achieve the corresponding spin effect. This could be improved by various means of optimization.
     /// </summary>
     void Update () {
 		// Update stops for all wheels when the first wheel has no spokes, and the loop below uses
 		// each wheel's spokes without checking.
+		if (wheels == null || wheels.Length <= 0) {
+			return;
+		}
 		SpinWheel w = wheels [0];
 
 
@@ -527,8 +535,7 @@ public class SpinEffect : MonoBehaviour {
 				if (speed > minSpeed) {
 					
 					// Spokes alpha is 1 + minOpacity - alpha. At the start it is slightly above 1,
-					// and it reaches minOpacity 5 units past minSpeed, then keeps dropping unless
-					// clamped elsewhere.
+					// and it reaches minOpacity 5 units past minSpeed, then stays there.
 					float alpha = (speed - mSpeed) * 0.2f;
 					foreach(Material mat in wheel.spokes.materials){
 						c = mat.GetColor("_Color");
@@ -541,7 +548,7 @@ public class SpinEffect : MonoBehaviour {
 								SetFade(mat);
 							}
 						
-						mat.SetColor("_Color", new Color(c.r, c.g, c.b, (1f + minOpacity - alpha) ) );
+						mat.SetColor("_Color", new Color(c.r, c.g, c.b, Mathf.Max(1f + minOpacity - alpha, minOpacity) ) );
 					}
 				} else {
 					foreach(Material mat in wheel.spokes.materials){
@@ -1237,8 +1244,8 @@ public class SpinEffect : MonoBehaviour {
     public void LoadCofig()
     {
 		string config = loadConfig.text;
-		// The config is one comma-separated line of 18 fields in the fixed order below. Parsing
-		// uses the current culture, so decimal commas in floats would break the split.
+		// The config is one comma-separated line of 18 fields in the fixed order below. Floats
+		// are read with a decimal point whatever the current culture.
 		string[] sections = config.Split (","[0]);
 		
 		spokesNo = int.Parse (sections [0]);
@@ -1252,15 +1259,15 @@ public class SpinEffect : MonoBehaviour {
 		downSample_BrakeDisk = int.Parse (sections [8]);
 		
 		maxBlur = int.Parse (sections [9]);
-		alphaMultiplier = float.Parse (sections [10]);
+		alphaMultiplier = float.Parse (sections [10], System.Globalization.CultureInfo.InvariantCulture);
 		samples = int.Parse (sections [11]);
 		// Enum.Parse needs the exact enum member name, such as CubeRoot.
 		samplesDistribution = (SamplesDistribution)System.Enum.Parse(typeof(SamplesDistribution), sections[12]);
-		minOpacity = float.Parse (sections [13]);
-		minSpeed = float.Parse (sections [14]);
-		maxSpeed = float.Parse (sections [15]);
+		minOpacity = float.Parse (sections [13], System.Globalization.CultureInfo.InvariantCulture);
+		minSpeed = float.Parse (sections [14], System.Globalization.CultureInfo.InvariantCulture);
+		maxSpeed = float.Parse (sections [15], System.Globalization.CultureInfo.InvariantCulture);
 		adaptiveOcclusion = bool.Parse (sections [16]);
-		maxAdaptiveOcclusion = float.Parse (sections [17]);
+		maxAdaptiveOcclusion = float.Parse (sections [17], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 }

@@ -207,6 +207,9 @@ public class MenuTests : GameTest
         Run("call Menu.ToGarage", "call Menu.ToEngine");
         Assert.Equal("Stage 2", Menu.stage.text);
         Assert.Equal(5828, PlayerPrefs.GetInt("1_POWER"));
+        Run("call Menu.ToCarSelect", "call Menu.NextCar", "call Menu.ToEngine");
+        Assert.Equal("Stage 2", Menu.stage.text);
+        Assert.Equal(5828, PlayerPrefs.GetInt("1_POWER"));
     }
 
     [Fact]

@@ -227,7 +227,7 @@ public class TrackTests : GameTest
         SpinWheel wheel = spin.wheels[0];
         Assert.Equal(10f / 0.35f, wheel.speed, 1);
         Assert.Same(spin.textures_Tyre_Diffuse[4], spin.matTyre.GetTexture("_MainTex"));
-        Assert.Equal(1.1f - (10f / 0.35f - 10f) * 0.2f, wheel.spokes.material.color.a, 2);
+        Assert.Equal(spin.minOpacity, wheel.spokes.material.color.a, 2);
         Assert.Equal(3000, wheel.spokes.material.renderQueue);
         Assert.True(wheel.rimCenter.gameObject.activeSelf);
         Run("set RCC_CarControllerV3.speed 0", "wait 0.1");

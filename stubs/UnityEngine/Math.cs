@@ -134,6 +134,7 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f) { return Math.Abs(f); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
