@@ -196,7 +196,6 @@ public class Menu : MonoBehaviour {
 		// Missing keys read as 0, so a new save starts in garage 0 with stock weight.
 		garageIndex = PlayerPrefs.GetInt("GARAGEINDEX");
 		// carSpawner.carIndex must already hold the current car when this key is built.
-		stageIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_STAGEINDEX");
 		weightIndex = PlayerPrefs.GetInt(carSpawner.carIndex + "_WEIGHTINDEX");
 		RefreshWeight();
         AvailableTracks();
