@@ -132,7 +132,7 @@ public class Menu : MonoBehaviour {
 	/// cutting off the current one. The AudioSource on this object is fetched each call.
 	/// </summary>
 	public void PlayAudio(AudioClip clip){
-		audioSource = GetComponent<AudioSource>() as AudioSource;
+		audioSource = GetComponent<AudioSource>();
 		if (!audioSource.isPlaying){
 			audioSource.clip = clip;
 			audioSource.Play();
@@ -140,7 +140,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	public void PlayRandomRepair(){
-		audioSource = GetComponent<AudioSource>() as AudioSource;
+		audioSource = GetComponent<AudioSource>();
 		if (!audioSource.isPlaying){
 			audioSource.clip = repairSounds[Random.RandomRange(0,repairSounds.Length)];
 			audioSource.Play();
@@ -148,7 +148,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	public void PlayRandomPaint(){
-		audioSource = GetComponent<AudioSource>() as AudioSource;
+		audioSource = GetComponent<AudioSource>();
 		if (!audioSource.isPlaying){
 			audioSource.clip = paintSounds[Random.RandomRange(0,paintSounds.Length)];
 			audioSource.Play();
@@ -640,7 +640,7 @@ public class Menu : MonoBehaviour {
 				stagePrice.text = string.Empty;
 			}
 			else {
-				stagePrice.text = "$" + Mathf.Round((float)(stageIndex * carSpawner.cars[carSpawner.carIndex].price)).ToString();
+				stagePrice.text = "$" + Mathf.Round(stageIndex * carSpawner.cars[carSpawner.carIndex].price).ToString();
 			}
 			break;
 		case 2:
@@ -649,7 +649,7 @@ public class Menu : MonoBehaviour {
 				stagePrice.text = string.Empty;
 			}
 			else {
-				stagePrice.text = "$" + Mathf.Round((float)(stageIndex * carSpawner.cars[carSpawner.carIndex].price)).ToString();;
+				stagePrice.text = "$" + Mathf.Round(stageIndex * carSpawner.cars[carSpawner.carIndex].price).ToString();
 			}
 			break;
 		case 1:
@@ -658,7 +658,7 @@ public class Menu : MonoBehaviour {
 				stagePrice.text = string.Empty;
 			}
 			else {
-				stagePrice.text = "$" + Mathf.Round((float)(stageIndex * carSpawner.cars[carSpawner.carIndex].price)).ToString();;
+				stagePrice.text = "$" + Mathf.Round(stageIndex * carSpawner.cars[carSpawner.carIndex].price).ToString();
 			}
 			break;
 		case 0:
@@ -695,8 +695,8 @@ public class Menu : MonoBehaviour {
 	/// saved stage.
 	/// </summary>
 	public void BuyEngineStage(){
-		if (PlayerPrefs.GetInt("MONEY")- Mathf.Round((float)(stageIndex * carSpawner.cars[carSpawner.carIndex].price)) >= 0.0f){
-			PlayerPrefs.SetInt("MONEY", Mathf.RoundToInt(PlayerPrefs.GetInt("MONEY")- Mathf.Round((float)(stageIndex * carSpawner.cars[carSpawner.carIndex].price))));
+		if (PlayerPrefs.GetInt("MONEY")- Mathf.Round(stageIndex * carSpawner.cars[carSpawner.carIndex].price) >= 0.0f){
+			PlayerPrefs.SetInt("MONEY", Mathf.RoundToInt(PlayerPrefs.GetInt("MONEY")- Mathf.Round(stageIndex * carSpawner.cars[carSpawner.carIndex].price)));
 			PlayerPrefs.SetInt(carSpawner.carIndex + "_ENGINESTAGE_" + stageIndex + "_PURCHASED", 1);
 			PlayerPrefs.SetInt(carSpawner.carIndex + "_ENGINESTAGE", stageIndex);
 			PlayerPrefs.Save();
@@ -715,8 +715,8 @@ public class Menu : MonoBehaviour {
 	/// 50000 car costs 5000.
 	/// </summary>
 	public void BuyWeightStage(){
-		if (PlayerPrefs.GetInt("MONEY")- Mathf.Round((float)(weightIndex * carSpawner.cars[carSpawner.carIndex].price/20)) >= 0.0f){
-			PlayerPrefs.SetInt("MONEY", Mathf.RoundToInt(PlayerPrefs.GetInt("MONEY")- Mathf.Round((float)(weightIndex * carSpawner.cars[carSpawner.carIndex].price/20))));
+		if (PlayerPrefs.GetInt("MONEY")- Mathf.Round(weightIndex * carSpawner.cars[carSpawner.carIndex].price/20) >= 0.0f){
+			PlayerPrefs.SetInt("MONEY", Mathf.RoundToInt(PlayerPrefs.GetInt("MONEY")- Mathf.Round(weightIndex * carSpawner.cars[carSpawner.carIndex].price/20)));
 			PlayerPrefs.SetInt(carSpawner.carIndex + "_WEIGHTINDEX_" + weightIndex + "_PURCHASED", 1);
 			PlayerPrefs.SetInt(carSpawner.carIndex + "_WEIGHTINDEX", weightIndex);
 			PlayerPrefs.SetInt(carSpawner.carIndex + "_WEIGHT", Mathf.RoundToInt(weightKG));
