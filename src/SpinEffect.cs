@@ -373,11 +373,10 @@ public class SpinEffect : MonoBehaviour {
 		int j = 0;
 		foreach (SpinWheel wheel in wheels) {
 			float speed = wheel.speed;
-			float mSpeed = minSpeed;
 			// msSpeed turns speed into a sample index: speed 30 with maxSpeed 50 and samples 10
 			// gives ceil(30/50*10 - 2) = 4. At or below minSpeed it stays 0, and past maxSpeed it
 			// grows beyond samples, so every lookup clamps it to [0, samples].
-			float msSpeed = (speed > mSpeed) ? Mathf.Ceil(speed / maxSpeed * samples - 2f) : 0;
+			float msSpeed = (speed > minSpeed) ? Mathf.Ceil(speed / maxSpeed * samples - 2f) : 0;
 			
 			if (wheel.spokesSpin && wheel.spokes) {
 			    
@@ -443,7 +442,7 @@ public class SpinEffect : MonoBehaviour {
 					
 					// Above minSpeed the spin model fades in at 0.4 alpha per speed unit: 2.5
 					// units past minSpeed it is fully opaque.
-					m.SetColor("_Color", new Color(color.r, color.g, color.b, Mathf.Clamp01 ((speed - mSpeed) * 0.4f) ) );
+					m.SetColor("_Color", new Color(color.r, color.g, color.b, Mathf.Clamp01 ((speed - minSpeed) * 0.4f) ) );
 				}
 				
 			}
@@ -513,7 +512,7 @@ public class SpinEffect : MonoBehaviour {
 					c = wheel.rimCenter.material.GetColor("_Color");
 					// The rim center gains 0.2 alpha per unit past minSpeed, so it takes 5 units
 					// to become solid. Below minSpeed the value is negative.
-					wheel.rimCenter.material.SetColor("_Color", new Color(c.r, c.g, c.b, (speed - mSpeed) * 0.2f) );
+					wheel.rimCenter.material.SetColor("_Color", new Color(c.r, c.g, c.b, (speed - minSpeed) * 0.2f) );
 					
 						// The blend mode follows the alpha read before this frame's write, so
 						// switching modes lags the colour by one frame.
@@ -536,7 +535,7 @@ public class SpinEffect : MonoBehaviour {
 					
 					// Spokes alpha is 1 + minOpacity - alpha. At the start it is slightly above 1,
 					// and it reaches minOpacity 5 units past minSpeed, then stays there.
-					float alpha = (speed - mSpeed) * 0.2f;
+					float alpha = (speed - minSpeed) * 0.2f;
 					foreach(Material mat in wheel.spokes.materials){
 						c = mat.GetColor("_Color");
 						
@@ -704,9 +703,6 @@ public class SpinEffect : MonoBehaviour {
 	/// The final function in the generation, here we blur all the textures and store them in the corresponding array. In this function we do all the Spin-Blur, Directional-Blur, and Spin-Model-Texture sections. Check the shader code to know more about what's going on in here.
 	/// </summary>
 	public void GenerateTextures() {
-		float start;
-		start = Time.realtimeSinceStartup;
-		
 		GenerateSpinTexture();		// First, we generate the Spin texture.
 		
 		// The main variables of our main wheel parts.
@@ -851,14 +847,11 @@ public class SpinEffect : MonoBehaviour {
 			m = blitMat_SpokesSpin;
 			blitTex_SpokesSpin = CreateRenderTexture(resolution_SpokesRim);
 			m.SetTexture("_MainTex", blitTex_SpokesSpin);
-			m.SetFloat("_Samples", (int)(blur / blurDownSample));
+			m.SetFloat("_Samples", blur / blurDownSample);
 			m.SetFloat("_Angle",  blur);
 			m.SetFloat("_Bidirectional", 1f);
 			m.SetFloat("_AlphaMultiplier", alphaMultiplier);
 			
-			
-			// Spokes Alpha Color
-			Color colorAlpha = GetMaterial(w.spokes, matSpokes.name).color;
 			
 			Graphics.SetRenderTarget(blitTex_SpokesSpin);
 			// Each target is cleared to transparent black before the blit, so pooled temporary
@@ -879,7 +872,7 @@ public class SpinEffect : MonoBehaviour {
 				m = blitMat_Rim;
 				blitTex_Rim = CreateRenderTexture(origDiffRim, ds_Rim);
 				
-				m.SetFloat("_Samples", (int)(blur / blurDownSample));
+				m.SetFloat("_Samples", blur / blurDownSample);
 				m.SetFloat("_Angle", blur);
 				m.SetFloat("_Bidirectional", 1f);
 				m.SetFloat("_AlphaMultiplier", alphaMultiplier);
@@ -942,7 +935,7 @@ public class SpinEffect : MonoBehaviour {
 					m = blitMat_Tyre_Diffuse;
 					blitTex_Tyre_Diffuse = CreateRenderTexture(origDiffTyre, ds_Tyre);
 					
-					m.SetFloat("_Samples", (int)(blur / blurDownSample));
+					m.SetFloat("_Samples", blur / blurDownSample);
 					m.SetFloat("_Angle", blur);
 					m.SetFloat("_Bidirectional", 1f);
 					m.SetFloat("_AlphaMultiplier", alphaMultiplier);
@@ -960,8 +953,8 @@ public class SpinEffect : MonoBehaviour {
 					m = blitMat_Tyre_Bump;
 					blitTex_Tyre_Bump = CreateRenderTexture(origBumpTyre, ds_Tyre);
 					
-					m.SetFloat("_Samples", (int)(blur / blurDownSample));
-					m.SetFloat("_Angle", (int)blur);
+					m.SetFloat("_Samples", blur / blurDownSample);
+					m.SetFloat("_Angle", blur);
 					m.SetFloat("_Bidirectional", 1f);
 					m.SetFloat("_AlphaMultiplier", alphaMultiplier);
 
@@ -979,7 +972,7 @@ public class SpinEffect : MonoBehaviour {
 					m = blitMat_BrakeDisk_Diffuse;
 					blitTex_BrakeDisk_Diffuse = CreateRenderTexture(origDiffBD, ds_BrakeDisk);
 					m.SetTexture("_MainTex", blitTex_BrakeDisk_Diffuse);
-					m.SetFloat("_Samples", (int)(blur / blurDownSample));
+					m.SetFloat("_Samples", blur / blurDownSample);
 					m.SetFloat("_Angle", blur);
 					m.SetFloat("_Bidirectional", 1f);
 					m.SetFloat("_AlphaMultiplier", alphaMultiplier);
@@ -1000,7 +993,7 @@ public class SpinEffect : MonoBehaviour {
 					m = blitMat_BrakeDisk_Bump;
 					blitTex_BrakeDisk_Bump = CreateRenderTexture(origBumpBD, ds_BrakeDisk);
 					
-					m.SetFloat("_Samples", (int)(blur / blurDownSample));
+					m.SetFloat("_Samples", blur / blurDownSample);
 					m.SetFloat("_Angle", blur);
 					m.SetFloat("_Bidirectional", 1f);
 					m.SetFloat("_AlphaMultiplier", alphaMultiplier);
