@@ -111,14 +111,14 @@ public class DynamicTyreSmoke : MonoBehaviour
     void IncreaseGlow()
     {
         if(brakeDiscGlow < 1f)
-            brakeDiscGlow = Mathf.Clamp(brakeDiscGlow += (Mathf.Abs(carController.speed) * Time.deltaTime) / 100f, 0f, 1f);
+            brakeDiscGlow = Mathf.Clamp(brakeDiscGlow + (Mathf.Abs(carController.speed) * Time.deltaTime) / 100f, 0f, 1f);
     }
 
     void DecreaseGlow()
     {
         // At standstill the glow falls 0.12 per second, so full glow fades in about 8 seconds.
         if(brakeDiscGlow > 0f)
-            brakeDiscGlow = Mathf.Clamp(brakeDiscGlow -= (Mathf.Abs((carController.speed / 1.5f) + 120f) * Time.deltaTime) / 1000f, 0f, 1f);
+            brakeDiscGlow = Mathf.Clamp(brakeDiscGlow - (Mathf.Abs((carController.speed / 1.5f) + 120f) * Time.deltaTime) / 1000f, 0f, 1f);
 
     }
 
